@@ -443,7 +443,7 @@ namespace WinForm {
 			FilterConditions filters = new FilterConditions();
 			
 			if (filter)  {
-				C1ExpressConnection1.DataSet.Schema.Save("c:\\tttt.c1dscm");
+				C1ExpressConnection1.DataSet.Schema.Save(Path.Combine(Path.GetTempPath(), "tttt.c1dscm"));
 				FilterCondition fc;
 				// set filters on primary table views
 				fc = new FilterCondition(C1ExpressConnection1.DataSet, "Customers", "[CustomerID] < 'C'");
@@ -499,71 +499,74 @@ namespace WinForm {
 			// Storage is emptied before merging so rows with the same key from the ADO.NET copy
 			// replace the old data instead of mixing with it.
 			C1ExpressConnection1.DataSet.StorageChangeBegin();
-			C1ExpressConnection1.DataSet.StorageDataSet.Clear();
-			C1ExpressConnection1.DataSet.StorageDataSet.Merge(FAdoDataSet);
-			C1ExpressConnection1.DataSet.StorageChanged(true);
-			C1DataRow[] buftable = null;
+			try {
+				C1ExpressConnection1.DataSet.StorageDataSet.Clear();
+				C1ExpressConnection1.DataSet.StorageDataSet.Merge(FAdoDataSet);
+				C1ExpressConnection1.DataSet.StorageChanged(true);
+				C1DataRow[] buftable = null;
 			
-			// Only with both boxes checked are the table views cut back to match FillC1DataSet;
-			// otherwise they keep their default rows.
-			if (CheckBox1.Checked && CheckBox2.Checked) {
-				// copy from "Customers"
-				lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("Customers");
-				lstFav = new ArrayList();
-				// Same split as FillC1DataSet: "ALFKI" stays here, and "CACTU" goes to the
-				// composite view.
-				for (i = 0; i <= lst.Count - 1; i++)
-					if (string.Compare((lst[i] as C1DataRow)["CustomerID"].ToString(), "C") < 0)
-						lstFav.Add(lst[i] as C1DataRow);
-				this.C1ExpressConnection1.DataSet.SetTableViewRows("Customers", lstFav as System.Collections.ICollection, "");
+				// Only with both boxes checked are the table views cut back to match FillC1DataSet;
+				// otherwise they keep their default rows.
+				if (CheckBox1.Checked && CheckBox2.Checked) {
+					// copy from "Customers"
+					lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("Customers");
+					lstFav = new ArrayList();
+					// Same split as FillC1DataSet: "ALFKI" stays here, and "CACTU" goes to the
+					// composite view.
+					for (i = 0; i <= lst.Count - 1; i++)
+						if (string.Compare((lst[i] as C1DataRow)["CustomerID"].ToString(), "C") < 0)
+							lstFav.Add(lst[i] as C1DataRow);
+					this.C1ExpressConnection1.DataSet.SetTableViewRows("Customers", lstFav as System.Collections.ICollection, "");
 				
-				// copy from "Orders"
-				lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("Orders");
-				lstFav = new ArrayList();
-				for (i = 0; i <= lst.Count - 1; i++)
-					if (string.Compare((lst[i] as C1DataRow)["CustomerID"].ToString(), "C") < 0)
-						lstFav.Add(lst[i] as C1DataRow);
-				this.C1ExpressConnection1.DataSet.SetTableViewRows("Orders", lstFav as System.Collections.ICollection, "");
+					// copy from "Orders"
+					lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("Orders");
+					lstFav = new ArrayList();
+					for (i = 0; i <= lst.Count - 1; i++)
+						if (string.Compare((lst[i] as C1DataRow)["CustomerID"].ToString(), "C") < 0)
+							lstFav.Add(lst[i] as C1DataRow);
+					this.C1ExpressConnection1.DataSet.SetTableViewRows("Orders", lstFav as System.Collections.ICollection, "");
 				
-				// copy from "CustomersOrders"
-				lstFav = new ArrayList();
-				// Composite rows are lists whose first item is the Customers row, so its
-				// CustomerID decides the filter.
-				if (!CheckBox3.Checked) {
-					lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("CustomersOrders");
-					for (i = 0; i <= lst.Count - 1; i++) {
-						IList row = lst[i] as IList;
-						C1DataRow row_1 = row[0] as C1DataRow;
-						if (string.Compare(row_1["CustomerID"].ToString(), "C") >= 0)
-							lstFav.Add((row as IList) as object);
+					// copy from "CustomersOrders"
+					lstFav = new ArrayList();
+					// Composite rows are lists whose first item is the Customers row, so its
+					// CustomerID decides the filter.
+					if (!CheckBox3.Checked) {
+						lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("CustomersOrders");
+						for (i = 0; i <= lst.Count - 1; i++) {
+							IList row = lst[i] as IList;
+							C1DataRow row_1 = row[0] as C1DataRow;
+							if (string.Compare(row_1["CustomerID"].ToString(), "C") >= 0)
+								lstFav.Add((row as IList) as object);
+						}
 					}
-				}
-				else {
-					// Builds the same composite rows from each Customers row and its children
-					// through the "Customers - Orders" relation.
-					C1DataTable tbl = C1ExpressConnection1.DataSet.Tables["Customers"];
-					for (i = 0; i <= tbl.Rows.Count - 1; i++) {
-						C1DataRow dr = tbl.Rows[i];
-						if (string.Compare(dr["CustomerID"].ToString(), "C") >= 0) {
-							childrows = dr.GetChildRows("Customers - Orders");
-							// A null child array means no orders, so the loop runs zero times.
-							for (int j = 0; j <= ((childrows != null)?childrows.Length:0) - 1; j++) {
-								// construct the composite row from the parent and the child row
-								C1DataRow childrow = childrows[j];
-								buftable = new C1DataRow[2];
-								buftable[0] = dr;
-								buftable[1] = childrow;
+					else {
+						// Builds the same composite rows from each Customers row and its children
+						// through the "Customers - Orders" relation.
+						C1DataTable tbl = C1ExpressConnection1.DataSet.Tables["Customers"];
+						for (i = 0; i <= tbl.Rows.Count - 1; i++) {
+							C1DataRow dr = tbl.Rows[i];
+							if (string.Compare(dr["CustomerID"].ToString(), "C") >= 0) {
+								childrows = dr.GetChildRows("Customers - Orders");
+								// A null child array means no orders, so the loop runs zero times.
+								for (int j = 0; j <= ((childrows != null)?childrows.Length:0) - 1; j++) {
+									// construct the composite row from the parent and the child row
+									C1DataRow childrow = childrows[j];
+									buftable = new C1DataRow[2];
+									buftable[0] = dr;
+									buftable[1] = childrow;
 								
-								// put it to the composite row list
-								lstFav.Add((buftable as IList) as object);
+									// put it to the composite row list
+									lstFav.Add((buftable as IList) as object);
+								}
 							}
 						}
 					}
+					C1ExpressConnection1.DataSet.SetTableViewRows("CustomersOrders", lstFav as System.Collections.ICollection, "");
 				}
-				C1ExpressConnection1.DataSet.SetTableViewRows("CustomersOrders", lstFav as System.Collections.ICollection, "");
 			}
-			
-			C1ExpressConnection1.DataSet.StorageChangeEnd();
+			finally {
+				C1ExpressConnection1.DataSet.StorageChangeEnd();
+			}
 		}
 		
 		public void FromC1ToADO() {

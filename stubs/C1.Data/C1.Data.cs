@@ -214,6 +214,9 @@ namespace C1.Data {
 			FSources.Clear();
 			foreach (object item in Rows) {
 				C1DataRow[] sources = item is IList ? ((IList)item).Cast<C1DataRow>().ToArray() : new[] { (C1DataRow)item };
+				// a row that left the storage while it changed is no longer shown
+				if (sources.Any(s => s.Row.RowState == DataRowState.Detached))
+					continue;
 				DataRow dr = FDataTable.NewRow();
 				foreach (DataColumn col in FDataTable.Columns)
 					dr[col] = Source(sources, col)[col.ColumnName];

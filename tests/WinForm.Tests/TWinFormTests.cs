@@ -51,6 +51,21 @@ namespace WinForm.Tests {
 		public void FirstActivationFill_SplitsCustomersAtC() {
 			FForm.FillC1DataSet(true);
 			AssertSplit();
+			
+			// from a working folder where nothing can be written under the drive root's name, as
+			// for a user without rights to the root
+			string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(Path.Combine(dir, "c:\\tttt.c1dscm"));
+			string cwd = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = dir;
+			try {
+				FForm.FillC1DataSet(true);
+			}
+			finally {
+				Environment.CurrentDirectory = cwd;
+				Directory.Delete(dir, true);
+			}
+			AssertSplit();
 		}
 
 		[Fact]
