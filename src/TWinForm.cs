@@ -515,16 +515,16 @@ namespace WinForm {
 					// composite view.
 					for (i = 0; i <= lst.Count - 1; i++)
 						if (string.Compare((lst[i] as C1DataRow)["CustomerID"].ToString(), "C") < 0)
-							lstFav.Add(lst[i] as C1DataRow);
-					this.C1ExpressConnection1.DataSet.SetTableViewRows("Customers", lstFav as System.Collections.ICollection, "");
+							lstFav.Add(lst[i]);
+					this.C1ExpressConnection1.DataSet.SetTableViewRows("Customers", lstFav, "");
 				
 					// copy from "Orders"
 					lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("Orders");
 					lstFav = new ArrayList();
 					for (i = 0; i <= lst.Count - 1; i++)
 						if (string.Compare((lst[i] as C1DataRow)["CustomerID"].ToString(), "C") < 0)
-							lstFav.Add(lst[i] as C1DataRow);
-					this.C1ExpressConnection1.DataSet.SetTableViewRows("Orders", lstFav as System.Collections.ICollection, "");
+							lstFav.Add(lst[i]);
+					this.C1ExpressConnection1.DataSet.SetTableViewRows("Orders", lstFav, "");
 				
 					// copy from "CustomersOrders"
 					lstFav = new ArrayList();
@@ -536,7 +536,7 @@ namespace WinForm {
 							IList row = lst[i] as IList;
 							C1DataRow row_1 = row[0] as C1DataRow;
 							if (string.Compare(row_1["CustomerID"].ToString(), "C") >= 0)
-								lstFav.Add((row as IList) as object);
+								lstFav.Add(row);
 						}
 					}
 					else {
@@ -556,12 +556,12 @@ namespace WinForm {
 									buftable[1] = childrow;
 								
 									// put it to the composite row list
-									lstFav.Add((buftable as IList) as object);
+									lstFav.Add(buftable);
 								}
 							}
 						}
 					}
-					C1ExpressConnection1.DataSet.SetTableViewRows("CustomersOrders", lstFav as System.Collections.ICollection, "");
+					C1ExpressConnection1.DataSet.SetTableViewRows("CustomersOrders", lstFav, "");
 				}
 			}
 			finally {
