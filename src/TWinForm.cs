@@ -391,8 +391,7 @@ namespace WinForm {
 						BindToC1DataSet();
 					}
 				}
-				catch (System.Exception _e) {
-					System.Exception E = _e;
+				catch (System.Exception E) {
 					MessageBox.Show(this, E.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 		}
@@ -534,8 +533,7 @@ namespace WinForm {
 						lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("CustomersOrders");
 						for (i = 0; i <= lst.Count - 1; i++) {
 							IList row = lst[i] as IList;
-							C1DataRow row_1 = row[0] as C1DataRow;
-							if (string.Compare(row_1["CustomerID"].ToString(), "C") >= 0)
+							if (string.Compare((row[0] as C1DataRow)["CustomerID"].ToString(), "C") >= 0)
 								lstFav.Add(row);
 						}
 					}
@@ -550,10 +548,9 @@ namespace WinForm {
 								// A null child array means no orders, so the loop runs zero times.
 								for (int j = 0; j <= ((childrows != null)?childrows.Length:0) - 1; j++) {
 									// construct the composite row from the parent and the child row
-									C1DataRow childrow = childrows[j];
 									buftable = new C1DataRow[2];
 									buftable[0] = dr;
-									buftable[1] = childrow;
+									buftable[1] = childrows[j];
 								
 									// put it to the composite row list
 									lstFav.Add(buftable);
