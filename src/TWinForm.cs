@@ -493,7 +493,7 @@ namespace WinForm {
 			// synchronize the C1DataSet to the data from the ADO.NET data set
 			int i = 0;
 			ArrayList lst = null;
-			ArrayList lstFav = null;
+			ArrayList lstFiltered = null;
 			C1DataRow[] childrows;
 			// Storage is emptied before merging so rows with the same key from the ADO.NET copy
 			// replace the old data instead of mixing with it.
@@ -502,31 +502,31 @@ namespace WinForm {
 				C1ExpressConnection1.DataSet.StorageDataSet.Clear();
 				C1ExpressConnection1.DataSet.StorageDataSet.Merge(FAdoDataSet);
 				C1ExpressConnection1.DataSet.StorageChanged(true);
-				C1DataRow[] buftable = null;
+				C1DataRow[] compositeRow = null;
 			
 				// Only with both boxes checked are the table views cut back to match FillC1DataSet;
 				// otherwise they keep their default rows.
 				if (CheckBox1.Checked && CheckBox2.Checked) {
 					// copy from "Customers"
 					lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("Customers");
-					lstFav = new ArrayList();
+					lstFiltered = new ArrayList();
 					// Same split as FillC1DataSet: "ALFKI" stays here, and "CACTU" goes to the
 					// composite view.
 					for (i = 0; i <= lst.Count - 1; i++)
 						if (string.Compare((lst[i] as C1DataRow)["CustomerID"].ToString(), "C") < 0)
-							lstFav.Add(lst[i]);
-					this.C1ExpressConnection1.DataSet.SetTableViewRows("Customers", lstFav, "");
+							lstFiltered.Add(lst[i]);
+					this.C1ExpressConnection1.DataSet.SetTableViewRows("Customers", lstFiltered, "");
 				
 					// copy from "Orders"
 					lst = C1ExpressConnection1.DataSet.GetDefaultTableViewRows("Orders");
-					lstFav = new ArrayList();
+					lstFiltered = new ArrayList();
 					for (i = 0; i <= lst.Count - 1; i++)
 						if (string.Compare((lst[i] as C1DataRow)["CustomerID"].ToString(), "C") < 0)
-							lstFav.Add(lst[i]);
-					this.C1ExpressConnection1.DataSet.SetTableViewRows("Orders", lstFav, "");
+							lstFiltered.Add(lst[i]);
+					this.C1ExpressConnection1.DataSet.SetTableViewRows("Orders", lstFiltered, "");
 				
 					// copy from "CustomersOrders"
-					lstFav = new ArrayList();
+					lstFiltered = new ArrayList();
 					// Composite rows are lists whose first item is the Customers row, so its
 					// CustomerID decides the filter.
 					if (!CheckBox3.Checked) {
@@ -534,7 +534,7 @@ namespace WinForm {
 						for (i = 0; i <= lst.Count - 1; i++) {
 							IList row = lst[i] as IList;
 							if (string.Compare((row[0] as C1DataRow)["CustomerID"].ToString(), "C") >= 0)
-								lstFav.Add(row);
+								lstFiltered.Add(row);
 						}
 					}
 					else {
@@ -548,17 +548,17 @@ namespace WinForm {
 								// A null child array means no orders, so the loop runs zero times.
 								for (int j = 0; j <= ((childrows != null)?childrows.Length:0) - 1; j++) {
 									// construct the composite row from the parent and the child row
-									buftable = new C1DataRow[2];
-									buftable[0] = dr;
-									buftable[1] = childrows[j];
+									compositeRow = new C1DataRow[2];
+									compositeRow[0] = dr;
+									compositeRow[1] = childrows[j];
 								
 									// put it to the composite row list
-									lstFav.Add(buftable);
+									lstFiltered.Add(compositeRow);
 								}
 							}
 						}
 					}
-					C1ExpressConnection1.DataSet.SetTableViewRows("CustomersOrders", lstFav, "");
+					C1ExpressConnection1.DataSet.SetTableViewRows("CustomersOrders", lstFiltered, "");
 				}
 			}
 			finally {
